@@ -81,9 +81,8 @@ namespace Assets.Scripts.Gameplay
         /// </summary>
         private void CheckPlayer1()
         {
-            // Player 1 reads slot 2 of the found array and player 2 reads slot 3, so the array
-            // must hold at least four entries.
-            Gamepad state = Controller.GetState(_players[2]);
+            // Player 1 reads the first found pad and player 2 the second.
+            Gamepad state = Controller.GetState(_players[0]);
             if (!state.IsConnected) return;
 
             Player1SteeringWheel.SetSteeringAngle(state.Left.X, state.Left.Y);
@@ -104,7 +103,7 @@ namespace Assets.Scripts.Gameplay
         /// </summary>
         private void CheckPlayer2()
         {
-            Gamepad state = Controller.GetState(_players[3]);
+            Gamepad state = Controller.GetState(_players[1]);
             if (!state.IsConnected) return;
 
             Player2SteeringWheel.SetSteeringAngle(state.Left.X, state.Left.Y);
@@ -121,8 +120,8 @@ namespace Assets.Scripts.Gameplay
             // Runs after _car.Clutch is set this frame, because the gear check reads it.
             CheckGearbox(state, state.Right);
 
-            // Holding Y regenerates the map on every frame it is held.
-            if (state.Y.Hold) TerrainGenerator.Instance.RegenMap();
+            // Y regenerates the map once per press.
+            if (state.Y.Down) TerrainGenerator.Instance.RegenMap();
             if (state.Left.Click.Hold || state.X.Down || state.A.Down || state.B.Down)
             {
                 PlayRandomHorn();

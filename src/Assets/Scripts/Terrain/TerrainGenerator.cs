@@ -51,6 +51,19 @@ namespace Assets.Scripts.Terrain
         private void Awake()
         {
             Instance = this;
+
+            if (Width == 0)
+                Width = 40;
+
+            if (Length == 0)
+                Length = 40;
+
+            if (PerlinNoise.HorizontalSpacing <= 0.0f)
+                PerlinNoise.HorizontalSpacing = 1;
+
+            if (PerlinNoise.VerticalSpacing <= 0.0f)
+                PerlinNoise.VerticalSpacing = 1;
+
             _areaExit = new GameObject("Bounds");
             _areaExit.transform.parent = this.transform;
             BoxCollider col = _areaExit.gameObject.AddComponent<BoxCollider>();
@@ -61,8 +74,6 @@ namespace Assets.Scripts.Terrain
             col.isTrigger = true;
 
             _meshData = new PolyData();
-            // Both arrays are sized from Width and Length before the zero defaults further down
-            // run. If either field is 0 here, the arrays stay empty while the loops later use 40.
             _meshData.Terrain = new PolyMeshData[Width, Length];
             _meshData.Road = new PolyMeshData[Width, Length];
 
@@ -85,18 +96,6 @@ namespace Assets.Scripts.Terrain
 
             if (MountainModifer <= 0.0f)
                 MountainModifer = Random.Range(0.0f, 1.0f);
-
-            if (Width == 0)
-                Width = 40;
-
-            if (Length == 0)
-                Length = 40;
-
-            if (PerlinNoise.HorizontalSpacing <= 0.0f)
-                PerlinNoise.HorizontalSpacing = 1;
-
-            if (PerlinNoise.VerticalSpacing <= 0.0f)
-                PerlinNoise.VerticalSpacing = 1;
 
             _position = Vector2.zero;
 
@@ -320,7 +319,7 @@ namespace Assets.Scripts.Terrain
                         // Marker cubes are reused across rebuilds. A new cube is made only when
                         // there are more centres than existing markers. Extra old markers stay
                         // where they were.
-                        if (_roadMarkers.Count <= _navTargets.Count)
+                        if (_roadMarkers.Count < _navTargets.Count)
                         {
                             GameObject sp = GameObject.CreatePrimitive(PrimitiveType.Cube);
                             sp.transform.localScale = new Vector3(0.5f, 0.25f, 1.0f);
@@ -340,7 +339,7 @@ namespace Assets.Scripts.Terrain
                         }
 
                         //Build AI points
-                        for (int i = 0; i < _vehicles.Count-1; i++)
+                        for (int i = 0; i < _vehicles.Count; i++)
                         {
                             _vehicles[i].AiPoints.Add(center + new Vector3(Random.Range(-2,2), 2.0f, Random.Range(-2, 2)));
 

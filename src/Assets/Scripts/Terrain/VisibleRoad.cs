@@ -93,9 +93,9 @@ namespace Assets.Scripts.Terrain
                 if (Mathf.Abs(result[(int)currentPos, y].Height - currentHeight) > 0.5f)
                 {
                     if (currentPos > 0 && Mathf.Abs(result[((int)currentPos - 1), y].Height - currentHeight) < 0.5f)
-                        currentPos++;
-                    else if (currentPos < width && Mathf.Abs(result[((int)currentPos + 1), y].Height - currentHeight) < 0.5f)
                         currentPos--;
+                    else if (currentPos < width && Mathf.Abs(result[((int)currentPos + 1), y].Height - currentHeight) < 0.5f)
+                        currentPos++;
                 }
 
                 for (float x = currentPos - size; x < currentPos + size; x++)
