@@ -25,8 +25,6 @@ public class GameScene
     public readonly AudioSource Horn;
     public readonly GameObject AiCarPrefab;
 
-    private readonly GamePadState[] _pads = new GamePadState[2];
-
     /// <param name="settings">Name=value for the terrain's Seed, Width or Length</param>
     public GameScene(params string[] settings)
     {
@@ -98,11 +96,8 @@ public class GameScene
         players.Player2SteeringWheel = Wheels[1];
         players.PauseMenu = menu;
 
-        for (int pad = 0; pad < 2; pad++)
-        {
-            _pads[pad] = new GamePadState { IsConnected = true };
-            GamePad.SetState((PlayerIndex)pad, _pads[pad]);
-        }
+        GamePad.SetState(PlayerIndex.One, new GamePadState { IsConnected = true });
+        GamePad.SetState(PlayerIndex.Two, new GamePadState { IsConnected = true });
     }
 
     /// <summary>
@@ -144,10 +139,9 @@ public class GameScene
         if (pad < 0 || pad > 1 || field == null)
             throw new ArgumentException("not a pad field: " + word);
 
-        object state = _pads[pad];
+        object state = GamePad.GetState((PlayerIndex)pad);
         field.SetValue(state, field.FieldType == typeof(bool) ? (object)(pair[1] == "1") : float.Parse(pair[1], CultureInfo.InvariantCulture));
-        _pads[pad] = (GamePadState)state;
-        GamePad.SetState((PlayerIndex)pad, _pads[pad]);
+        GamePad.SetState((PlayerIndex)pad, (GamePadState)state);
     }
 
     /// <summary>
@@ -167,7 +161,11 @@ public class GameScene
             + $" ai {aiCars.Count} {(aiCars.Count > 0 ? aiCars[0].transform.position.ToString() : "-")}";
     }
 
-    private static string Rumble(PlayerIndex pad) => F(GamePad.GetVibration(pad).Left) + "/" + F(GamePad.GetVibration(pad).Right);
+    private static string Rumble(PlayerIndex pad)
+    {
+        (float left, float right) = GamePad.GetVibration(pad);
+        return F(left) + "/" + F(right);
+    }
 
     private static string F(float value) => value.ToString("0.0", CultureInfo.InvariantCulture);
 }

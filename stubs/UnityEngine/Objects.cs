@@ -74,7 +74,6 @@ namespace UnityEngine
 
         public void SetActive(bool value) => activeSelf = value;
 
-
         public static GameObject FindGameObjectWithTag(string tag) => Live.FirstOrDefault(g => g.IsLive && g.tag == tag);
 
         public static GameObject CreatePrimitive(PrimitiveType type)
