@@ -17,7 +17,7 @@ public class TerrainTests
     {
         string status = new GameScene("Seed=42").Step("2");
 
-        Assert.Matches(@"^frame 2 seed 42 paused no car \(\d+\.\d, \d+\.\d, 5\.0\) speed 0\.0 gear 0 revs 800\.0 steer 0\.0 wheels 0\.0 0\.0"
+        Assert.Matches(@"^frame 2 seed 42 paused no car \(\d+\.\d, \d+\.\d, 7\.0\) speed 0\.0 gear 0 revs 800\.0 steer 0\.0 wheels 0\.0 0\.0"
             + @" speedo \(0\.0, 0\.0, 0\.0\) needle -32\.0 horn Horn\d rumble 0\.0/0\.0 0\.0/0\.0 ai \d+ \(-?\d+\.\d, -?\d+\.\d, -?\d+\.\d\)$", status);
     }
 
@@ -34,6 +34,7 @@ public class TerrainTests
         Assert.Equal(Enumerable.Range(0, 40), MarkerRows(scene));
         Assert.Equal((road.First() + road.Last()) / 2.0f, scene.Car.transform.position.x, 3);
         Assert.Equal(road.Average(x => data.Road[x, 7].Height) + 4, scene.Car.transform.position.y, 3);
+        Assert.Equal(7, scene.Car.transform.position.z);
 
         var again = new GameScene("Seed=42");
         again.Step("1");
@@ -105,5 +106,22 @@ public class TerrainTests
         Assert.Contains(9, expected);
         Assert.Contains(11, expected);
         Assert.Equal(expected, Enumerable.Range(1, 39).Select(Centre));
+    }
+
+    [Fact]
+    public void RewritingTheTopRowsLeavesTheRowsBelowFiftyAsTheyWere()
+    {
+        EngineLoop.Reset();
+        var data = new PolyData { Terrain = new PolyMeshData[40, 60], Road = new PolyMeshData[40, 60] };
+        var road = new GameObject("Road").AddComponent<VisibleRoad>();
+        Random.InitState(1);
+        road.CreatePolyTerrain(data, 40, 60, Vector2.zero, new Noise(), new List<Vector3>(), 0.5f);
+        List<float?> Heights() => (from y in Enumerable.Range(0, 50) from x in Enumerable.Range(0, 40)
+            from cell in new[] { data.Terrain[x, y], data.Road[x, y] } select cell?.Height).ToList();
+        List<float?> before = Heights();
+
+        road.CreatePolyTerrain(data, 40, 60, Vector2.zero, new Noise(), new List<Vector3>(), 0.5f, true);
+
+        Assert.Equal(before, Heights());
     }
 }

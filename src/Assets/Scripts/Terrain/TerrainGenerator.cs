@@ -69,7 +69,7 @@ namespace Assets.Scripts.Terrain
             BoxCollider col = _areaExit.gameObject.AddComponent<BoxCollider>();
             // The trigger box is centred on the grid's middle. Its size leaves out 5 cells in each
             // direction, so the box stops short of the mesh edge.
-            col.center = this.transform.position + new Vector3((Width * PerlinNoise.HorizontalSpacing) / 2.0f, 20.0f, (Length * PerlinNoise.HorizontalSpacing) / 2.0f);
+            col.center = this.transform.position + new Vector3((Width * PerlinNoise.HorizontalSpacing) / 2.0f, 20.0f, (Length * PerlinNoise.VerticalSpacing) / 2.0f);
             col.size = new Vector3((Width - 5) * PerlinNoise.HorizontalSpacing, 150, (Length - 5) * PerlinNoise.VerticalSpacing);
             col.isTrigger = true;
 
@@ -188,6 +188,8 @@ namespace Assets.Scripts.Terrain
             DrawTerrain(vertices, tris, uv, data.Terrain);
             DrawRoad(vertices, tris, uv, data.Road);
 
+            // The old map's mesh, which the filter and the collider share, is freed first.
+            Destroy(_collider.sharedMesh);
             Mesh mesh = new Mesh
             {
                 vertices = vertices.ToArray(),
@@ -301,7 +303,7 @@ namespace Assets.Scripts.Terrain
                     //Top left edge
                     if (y + 1 < Length && road[x, y + 1] != null)
                         tl = road[x, y + 1].BottomLeft;
-                    else if (x - 1 > Width && y + 1 < Length && road[x-1, y+1] != null)
+                    else if (x - 1 >= 0 && y + 1 < Length && road[x-1, y+1] != null)
                         tl = road[x - 1, y + 1].BottomRight;
 
                     //Center point
@@ -395,7 +397,7 @@ namespace Assets.Scripts.Terrain
                             }
                             else
                             {
-                                if (x - 1 > 0 && road[x-1, y-1] != null)
+                                if (x - 1 >= 0 && road[x-1, y-1] != null)
                                 {
                                     CreateMergingTri(vertices, tris, uv, road[x, y].BottomRight, road[x-1, y-1].BottomRight, road[x, y].BottomLeft);
                                 }
@@ -419,7 +421,7 @@ namespace Assets.Scripts.Terrain
                             }
                             else
                             {
-                                if (x - 1 > 0 && road[x-1, y+1] != null)
+                                if (x - 1 >= 0 && road[x-1, y+1] != null)
                                 {
                                     CreateMergingTri(vertices, tris, uv, road[x, y].TopRight, road[x-1, y+1].BottomRight, road[x-1, y+1].TopRight);
                                 }
@@ -670,7 +672,7 @@ namespace Assets.Scripts.Terrain
             }
             // If row 7 has no road, count is 0. Dividing then gives NaN and startOffset stays -1.
             height /= count;
-            Vector3 playerPosition = new Vector3(startOffset * PerlinNoise.HorizontalSpacing + ((realEndX - startOffset) / 2.0f) * PerlinNoise.HorizontalSpacing, height + 4.0f, 3 * PerlinNoise.HorizontalSpacing + 2);
+            Vector3 playerPosition = new Vector3(startOffset * PerlinNoise.HorizontalSpacing + ((realEndX - startOffset) / 2.0f) * PerlinNoise.HorizontalSpacing, height + 4.0f, row * PerlinNoise.VerticalSpacing);
             Player.transform.position = playerPosition;
             Player.transform.eulerAngles = new Vector3(0, 0, 0);
             Camera.transform.position = playerPosition + new Vector3(0.0f, 5.0f, -5.0f);

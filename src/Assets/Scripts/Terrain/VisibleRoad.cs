@@ -66,9 +66,16 @@ namespace Assets.Scripts.Terrain
                 }
             }
 
-            meshData.Road = GeneratePolyRoads(width, length, result, perlinNoise, navTargets, rewriteTop);
+            PolyMeshData[,] road = GeneratePolyRoads(width, length, result, perlinNoise, navTargets, rewriteTop);
+            // Rows below start keep their road, as they keep their terrain.
+            for (int y = 0; y < start && y < length; y++)
+            {
+                for (int x = 0; x < width; x++)
+                    road[x, y] = meshData.Road[x, y];
+            }
+            meshData.Road = road;
 
-            SetMountainHeights(meshData, width, length, perlinNoise, mountainModifer);
+            SetMountainHeights(meshData, width, length, start, perlinNoise, mountainModifer);
         }
 
         /// <summary>
@@ -100,7 +107,8 @@ namespace Assets.Scripts.Terrain
 
                 for (float x = currentPos - size; x < currentPos + size; x++)
                 {
-                    // Cells outside the grid are skipped, and column 0 is never road.
+                    // Cells outside the grid are skipped. x keeps currentPos's fraction, so column 0
+                    // can still be road.
                     if (x <= 0 || x >= width)
                         continue;
 
@@ -175,13 +183,14 @@ namespace Assets.Scripts.Terrain
         }
 
         /// <summary>
-        /// The first pass takes overlay noise in the range -1 to 1 away from non-road cells, with a
-        /// negative value raising them. The second pass adds a finer overlay everywhere, with road
-        /// cells scaled by the road multiplier and the ground beneath them set 1 below the road.
+        /// Changes the rows from start up. The first pass takes overlay noise in the range -1 to 1
+        /// away from non-road cells, with a negative value raising them. The second pass adds a
+        /// finer overlay to every cell, with road cells scaled by the road multiplier and the ground
+        /// beneath them set 1 below the road.
         /// </summary>
-        private void SetMountainHeights(PolyData data, int width, int length, Noise noise, float mountainModifer)
+        private void SetMountainHeights(PolyData data, int width, int length, int start, Noise noise, float mountainModifer)
         {
-            for (int y = 0; y < length; y++)
+            for (int y = start; y < length; y++)
             {
                 for (int x = 0; x < width; x++)
                 {
@@ -213,7 +222,7 @@ namespace Assets.Scripts.Terrain
                 }
             }
 
-            for (int y = 0; y < length; y++)
+            for (int y = start; y < length; y++)
             {
                 for (int x = 0; x < width; x++)
                 {
