@@ -147,7 +147,7 @@ namespace Assets.Scripts.Gameplay
             float dir = Mathf.Abs(stick.X) + Mathf.Abs(stick.Y);
 
             //If stick is past dead zone...check which direction
-            if (!(dir >= 0.1f))
+            if (dir < 0.1f)
                 return;
 
             // With the clutch below 0.7 no shift happens, and both motors rumble at 0.75 as

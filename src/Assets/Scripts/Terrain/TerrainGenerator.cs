@@ -138,8 +138,7 @@ namespace Assets.Scripts.Terrain
             }
 
             //Setup texture with colour array
-            Texture2D terrainTex;
-            terrainTex = new Texture2D(tileDimensions * 2, tileDimensions * 2, TextureFormat.RGBA32, false);
+            Texture2D terrainTex = new Texture2D(tileDimensions * 2, tileDimensions * 2, TextureFormat.RGBA32, false);
             // Point filtering stops neighbouring colour blocks from blending at the UV edges.
             terrainTex.filterMode = FilterMode.Point;
 
@@ -606,9 +605,9 @@ namespace Assets.Scripts.Terrain
                    if ( _meshData.Road[x,y] == null)
                         continue;
 
-                   float v = Vector3.Distance(_meshData.Road[x, y].CenterPosition, carPos);
-                   if (v < shortestRoadDistance)
-                       shortestRoadDistance = v;
+                   float distance = Vector3.Distance(_meshData.Road[x, y].CenterPosition, carPos);
+                   if (distance < shortestRoadDistance)
+                       shortestRoadDistance = distance;
                 }
             }
 

@@ -17,8 +17,7 @@ namespace Assets.Scripts.TerrainAi
             // Picks a random prefab. Vehicles must not be empty. The aiPoints and i arguments are
             // not used here.
             int random = Random.Range(0, Vehicles.Length);
-            GameObject prefab = Instantiate(Vehicles[random], position, Quaternion.identity);
-            return prefab;
+            return Instantiate(Vehicles[random], position, Quaternion.identity);
         }
 
         /// <summary>
