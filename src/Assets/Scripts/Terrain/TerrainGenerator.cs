@@ -229,7 +229,7 @@ namespace Assets.Scripts.Terrain
                     if (terrain[x, y].Type == 4)
                         offset = new Vector3(0, -1.5f, 0);
 
-                    int length = vertices.Count;
+                    int nextStart = vertices.Count;
 
                     Vector3 bl = terrain[x, y].BottomLeft;
                     Vector3 tl = terrain[x, y].TopLeft;
@@ -248,13 +248,13 @@ namespace Assets.Scripts.Terrain
                     vertices.Add(tr + offset);
                     vertices.Add(br + offset);
 
-                    tris.Add(length);
-                    tris.Add(length + 1);
-                    tris.Add(length + 2);
+                    tris.Add(nextStart);
+                    tris.Add(nextStart + 1);
+                    tris.Add(nextStart + 2);
 
-                    tris.Add(length);
-                    tris.Add(length + 2);
-                    tris.Add(length + 3);
+                    tris.Add(nextStart);
+                    tris.Add(nextStart + 2);
+                    tris.Add(nextStart + 3);
 
                     uv.Add(terrain[x, y].blUv);
                     uv.Add(terrain[x, y].tlUv);
@@ -322,21 +322,21 @@ namespace Assets.Scripts.Terrain
                         // where they were.
                         if (_roadMarkers.Count < _navTargets.Count)
                         {
-                            GameObject sp = GameObject.CreatePrimitive(PrimitiveType.Cube);
-                            sp.transform.localScale = new Vector3(0.5f, 0.25f, 1.0f);
-                            sp.transform.position = center;
+                            GameObject marker = GameObject.CreatePrimitive(PrimitiveType.Cube);
+                            marker.transform.localScale = new Vector3(0.5f, 0.25f, 1.0f);
+                            marker.transform.position = center;
                             if (_navTargets.Count > 1)
-                                sp.transform.LookAt(_navTargets[_navTargets.Count - 2]);
-                            _roadMarkers.Add(sp);
-                            sp.transform.parent = this.transform;
+                                marker.transform.LookAt(_navTargets[_navTargets.Count - 2]);
+                            _roadMarkers.Add(marker);
+                            marker.transform.parent = this.transform;
                         }
                         else
                         {
-                            GameObject sp = _roadMarkers[_navTargets.Count-1];
-                            sp.transform.position = center;
-                            sp.transform.parent = this.transform;
+                            GameObject marker = _roadMarkers[_navTargets.Count-1];
+                            marker.transform.position = center;
+                            marker.transform.parent = this.transform;
                             if (_navTargets.Count > 1)
-                                sp.transform.LookAt(_navTargets[_navTargets.Count - 2]);
+                                marker.transform.LookAt(_navTargets[_navTargets.Count - 2]);
                         }
 
                         //Build AI points
@@ -440,14 +440,14 @@ namespace Assets.Scripts.Terrain
         private void CreateMergingTri(List<Vector3> vertices, List<int> tris, List<Vector2> uv, Vector3 topLeft, Vector3 bottomLeft, Vector3 left)
         {
             Vector3 offset = new Vector3(0, 0.05f, 0);
-            int length = vertices.Count;
+            int nextStart = vertices.Count;
             vertices.Add(left + offset);
             vertices.Add(topLeft + offset);
             vertices.Add(bottomLeft + offset);
 
-            tris.Add(length);
-            tris.Add(length + 1);
-            tris.Add(length + 2);
+            tris.Add(nextStart);
+            tris.Add(nextStart + 1);
+            tris.Add(nextStart + 2);
 
             uv.Add(new Vector2(0.55f, 0.95f));
             uv.Add(new Vector2(0.95f, 0.95f));

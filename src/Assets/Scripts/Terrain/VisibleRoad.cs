@@ -25,13 +25,13 @@ namespace Assets.Scripts.Terrain
                 start = 50;
                 noiseOffsetY = -50;
             }
-            var result = meshData.Terrain;
+            var terrain = meshData.Terrain;
             for (int y = start; y < length; y++)
             {
                 for (int x = 0; x < width; x++)
                 {
                     float height = Mathf.PerlinNoise((perlinNoise.Offset.x + position.x + x) / perlinNoise.Scale, (perlinNoise.Offset.x + position.y + y - noiseOffsetY) / perlinNoise.VerticalScale) * perlinNoise.HeightMultiplier;
-                    Vector3 position2 = new Vector3(x * perlinNoise.HorizontalSpacing, height, y * perlinNoise.VerticalSpacing);
+                    Vector3 cellPosition = new Vector3(x * perlinNoise.HorizontalSpacing, height, y * perlinNoise.VerticalSpacing);
                     // Type is noise times 3 cast to int, so it is mostly 0 to 2. It reaches 3 only
                     // when the noise is 1 or more.
                     int type = (int)(Mathf.PerlinNoise((perlinNoise.Offset.y + position.x + x) / perlinNoise.Scale, (perlinNoise.Offset.x + position.y + y - noiseOffsetY) / perlinNoise.Scale) * 3);
@@ -42,13 +42,13 @@ namespace Assets.Scripts.Terrain
                     if (type == 2)
                         uvStart = new Vector2(0.05f, 0.55f);
 
-                    result[x, y] = new PolyMeshData()
+                    terrain[x, y] = new PolyMeshData()
                     {
-                        CenterPosition = new Vector3(position2.x, 0.0f, position2.z),
-                        BottomLeft = new Vector3(position2.x - halfHorizontal, height, position2.z - halfVertical),
-                        BottomRight = new Vector3(position2.x + halfHorizontal, height, position2.z - halfVertical),
-                        TopLeft = new Vector3(position2.x - halfHorizontal, height, position2.z + halfVertical),
-                        TopRight = new Vector3(position2.x + halfHorizontal, height, position2.z + halfVertical),
+                        CenterPosition = new Vector3(cellPosition.x, 0.0f, cellPosition.z),
+                        BottomLeft = new Vector3(cellPosition.x - halfHorizontal, height, cellPosition.z - halfVertical),
+                        BottomRight = new Vector3(cellPosition.x + halfHorizontal, height, cellPosition.z - halfVertical),
+                        TopLeft = new Vector3(cellPosition.x - halfHorizontal, height, cellPosition.z + halfVertical),
+                        TopRight = new Vector3(cellPosition.x + halfHorizontal, height, cellPosition.z + halfVertical),
                         Height = height,
                         Type = type,
 
@@ -66,7 +66,7 @@ namespace Assets.Scripts.Terrain
                 }
             }
 
-            PolyMeshData[,] road = GeneratePolyRoads(width, length, result, perlinNoise, navTargets, rewriteTop);
+            PolyMeshData[,] road = GeneratePolyRoads(width, length, terrain, perlinNoise, navTargets, rewriteTop);
             // Rows below start keep their road, as they keep their terrain.
             for (int y = 0; y < start && y < length; y++)
             {
@@ -82,26 +82,26 @@ namespace Assets.Scripts.Terrain
         /// Walks the rows, marking a band of up to 2*size cells around currentPos as road. The
         /// centre moves sideways by a sine minus cosine wave.
         /// </summary>
-        private PolyMeshData[,] GeneratePolyRoads(int width, int length, PolyMeshData[,] result, Noise perlinNoise, List<Vector3> navTargets, bool rewriteTop)
+        private PolyMeshData[,] GeneratePolyRoads(int width, int length, PolyMeshData[,] terrain, Noise perlinNoise, List<Vector3> navTargets, bool rewriteTop)
         {
             PolyMeshData[,] road = new PolyMeshData[width, length];
 
             float currentPos = Random.Range(15f, width - 15f);
-            float currentHeight = result[(int)currentPos, 0].Height;
+            float currentHeight = terrain[(int)currentPos, 0].Height;
             int size = Random.Range(3, 12);
             int iterate = Random.Range(10, 30);
             int iterateCounter = 0;
             int iterateStart = (rewriteTop) ? 50 : 0;
             for (int y = iterateStart; y < length; y++)
             {
-                float center = 0.0f;
+                float heightSum = 0.0f;
                 // When the height changes by more than 0.5, the road steps toward a neighbour
                 // whose height is close to the current height.
-                if (Mathf.Abs(result[(int)currentPos, y].Height - currentHeight) > 0.5f)
+                if (Mathf.Abs(terrain[(int)currentPos, y].Height - currentHeight) > 0.5f)
                 {
-                    if (currentPos > 0 && Mathf.Abs(result[((int)currentPos - 1), y].Height - currentHeight) < 0.5f)
+                    if (currentPos > 0 && Mathf.Abs(terrain[((int)currentPos - 1), y].Height - currentHeight) < 0.5f)
                         currentPos--;
-                    else if (currentPos < width && Mathf.Abs(result[((int)currentPos + 1), y].Height - currentHeight) < 0.5f)
+                    else if (currentPos < width && Mathf.Abs(terrain[((int)currentPos + 1), y].Height - currentHeight) < 0.5f)
                         currentPos++;
                 }
 
@@ -112,26 +112,26 @@ namespace Assets.Scripts.Terrain
                     if (x <= 0 || x >= width)
                         continue;
 
-                    if (result[(int) x, y].Type == 3)
+                    if (terrain[(int) x, y].Type == 3)
                     {
                         //Ensure roads aren't height by mountains
-                        result[(int)x, y].Height /= 1.25f;
-                        result[(int)x, y].Type = 4; //Set road to 4
-                        result[(int)x, y].BottomLeft = new Vector3(result[(int)x, y].BottomLeft.x, result[(int)x, y].Height, result[(int)x, y].BottomLeft.z);
-                        result[(int)x, y].BottomRight = new Vector3(result[(int)x, y].BottomRight.x, result[(int)x, y].Height, result[(int)x, y].BottomRight.z);
-                        result[(int)x, y].TopLeft = new Vector3(result[(int)x, y].TopLeft.x, result[(int)x, y].Height, result[(int)x, y].TopLeft.z);
-                        result[(int)x, y].TopRight = new Vector3(result[(int)x, y].TopRight.x, result[(int)x, y].Height, result[(int)x, y].TopRight.z);
+                        terrain[(int)x, y].Height /= 1.25f;
+                        terrain[(int)x, y].Type = 4; //Set road to 4
+                        terrain[(int)x, y].BottomLeft = new Vector3(terrain[(int)x, y].BottomLeft.x, terrain[(int)x, y].Height, terrain[(int)x, y].BottomLeft.z);
+                        terrain[(int)x, y].BottomRight = new Vector3(terrain[(int)x, y].BottomRight.x, terrain[(int)x, y].Height, terrain[(int)x, y].BottomRight.z);
+                        terrain[(int)x, y].TopLeft = new Vector3(terrain[(int)x, y].TopLeft.x, terrain[(int)x, y].Height, terrain[(int)x, y].TopLeft.z);
+                        terrain[(int)x, y].TopRight = new Vector3(terrain[(int)x, y].TopRight.x, terrain[(int)x, y].Height, terrain[(int)x, y].TopRight.z);
                     }
 
-                    result[(int)x, y].Type = 4;
-                    road[(int)x, y] = AddRoadPiece(result[(int)x, y]);
-                    center += result[(int)x, y].Height;
+                    terrain[(int)x, y].Type = 4;
+                    road[(int)x, y] = AddRoadPiece(terrain[(int)x, y]);
+                    heightSum += terrain[(int)x, y].Height;
                 }
 
                 // Only the cell at currentPos is flagged Center. These cells become the nav
                 // targets and AI points.
                 road[(int)currentPos, y].Center = true;
-                _roadHeight[y] = (center / size)*2;
+                _roadHeight[y] = (heightSum / size)*2;
 
                 iterateCounter++;
                 if (iterateCounter > iterate)
@@ -147,11 +147,11 @@ namespace Assets.Scripts.Terrain
                     size = Mathf.Clamp(size, 3, 12);
                 }
 
-                float sizeDif = Mathf.Sin(y / perlinNoise.RoadSine) - Mathf.Cos(y / (perlinNoise.RoadSine * Random.Range(0.75f, 1.0f)));
+                float sideShift = Mathf.Sin(y / perlinNoise.RoadSine) - Mathf.Cos(y / (perlinNoise.RoadSine * Random.Range(0.75f, 1.0f)));
                 if (currentPos > width / 2.0f)
-                    currentPos -= sizeDif;
+                    currentPos -= sideShift;
                 else
-                    currentPos += sizeDif;
+                    currentPos += sideShift;
 
                 // Keeping the centre 10 cells from each edge keeps the band inside the grid, since
                 // size is at most 12 and cells outside are skipped.
